@@ -169,10 +169,9 @@ public class Interface : MonoBehaviour
         }
 
         // Eases the shown score toward the real one. With fixedDeltaTime 0.02 each frame closes 8%
-        // of the gap, and rounding can stall the display a few points short.
+        // of the gap; the text shows it rounded.
         score = Mathf.Lerp(score, ScoreStatic.score.scoreInt, 4f * Time.fixedDeltaTime);
-        score = Mathf.Round(score);
-        scoreText.text = score.ToString();
+        scoreText.text = Mathf.Round(score).ToString();
     }
 
     public void onAdLoaded(object sender, System.EventArgs args)

@@ -24,6 +24,7 @@ public class mainMenuScript : MonoBehaviour
 		if (!PlayerPrefs.HasKey ("sv"))
 		{
 			PlayerPrefs.SetInt ("sv", 0);
+			Save.enteredLvls = new int[SceneManager.sceneCountInBuildSettings - 1];
 			// There are sceneCountInBuildSettings - 1 keys; e.g. 7 scenes give lvl0 to lvl5.
 			for (int i = 0; i < SceneManager.sceneCountInBuildSettings-1; i++) {
 				PlayerPrefs.SetInt ("lvl" + i, 0);
@@ -44,6 +45,8 @@ public class mainMenuScript : MonoBehaviour
 				}
 			}
 		}
+		// The saved score is loaded once; later visits keep the in-memory total.
+		Save.gameStarted = false;
 	}
 		
 
