@@ -88,17 +88,18 @@ public class JobTests
 	[Fact]
 	public void LevelSelectLocksByPriceSnapsAndOpensTheCentredLevel()
 	{
-		Start("sv=150\nlvl0=1\nlvl2=1");
+		Start("sv=250\nlvl1=1");
 		var screen = Do("tap Play", "wait 1");
-		Assert.Contains("text score: 150", screen);
+		Assert.Contains("text score: 250", screen);
 		Assert.Contains("sprite lvl1 \"lvl 1\" scale 1.3\n", screen);
-		Assert.Contains("sprite lvl2 \"lvl 2\" dimmed scale 0.9\n", screen);
-		Assert.Contains("sprite lvl3 lock \"200\" \"lvl 3\" dimmed scale 0.8 (not tappable)", screen);
-		Assert.Contains("(lvl 3 ignores the tap)", Do("tap lvl 3"));
+		Assert.Contains("sprite lvl2 \"lvl 2\" scale 0.9\n", screen);
+		Assert.Contains("sprite lvl3 \"lvl 3\" dimmed scale 0.8\n", screen);
+		Assert.Contains("sprite lvl4 lock \"400\" \"lvl 4\" dimmed scale 0.8 (not tappable)", screen);
+		Assert.Contains("(lvl 4 ignores the tap)", Do("tap lvl 4"));
 		screen = Do("drag scroll -180 0", "wait 1");
 		Assert.Equal(1, Get<SnapScrolling>("content").selectedPanId);
 		Assert.Equal(-250, Get<SnapScrolling>("content").transform.localPosition.x, 0);
-		Assert.Contains("sprite lvl2 \"lvl 2\" dimmed scale 1.3\n", screen);
+		Assert.Contains("sprite lvl2 \"lvl 2\" scale 1.3\n", screen);
 		screen = Do("tap lvl 1");
 		Assert.StartsWith("> tap lvl 1\n[lvl2]", screen);
 		Assert.DoesNotContain("menuSnd", screen);

@@ -40,15 +40,22 @@ public static partial class Player
 		float Num(int fromEnd) => float.Parse(w[^fromEnd], CultureInfo.InvariantCulture);
 		string Name(int fromEnd) => string.Join(' ', w[1..^fromEnd]);
 		string said = null;
-		switch (w[0])
+		try
 		{
-			case "tap": said = Tap(Name(0)); break;
-			case "drag": said = Drag(Name(2), Num(2), Num(1)); break;
-			case "slide": said = Slide(Name(1), Num(1)); break;
-			case "hit": said = Hit(Name(2), w[^2], Num(1)); break;
-			case "wait": for (int i = 0; i < Math.Round(Num(1) * 50); i++) Engine.Frame(); break;
-			case "quit": Application.Quit(); Engine.EndFrame(); break;
-			default: said = "unknown command"; break;
+			switch (w[0])
+			{
+				case "tap": said = Tap(Name(0)); break;
+				case "drag": said = Drag(Name(2), Num(2), Num(1)); break;
+				case "slide": said = Slide(Name(1), Num(1)); break;
+				case "hit": said = Hit(Name(2), w[^2], Num(1)); break;
+				case "wait": for (int i = 0; i < Math.Round(Num(1) * 50); i++) Engine.Frame(); break;
+				case "quit": Application.Quit(); Engine.EndFrame(); break;
+				default: said = "unknown command"; break;
+			}
+		}
+		catch (Exception e) when (e is FormatException or ArgumentException or IndexOutOfRangeException)
+		{
+			said = "usage: tap NAME, drag NAME DX DY, slide NAME VALUE, hit PART WHAT SPEED, wait SECONDS, quit";
 		}
 		var shown = new StringBuilder("> " + line + "\n");
 		if (said != null) shown.Append("  (" + said + ")\n");

@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static List<GameObject> objects = new();
 		public static List<(string name, Action build)> scenes = new();
 		public static Dictionary<string, Func<GameObject>> prefabs = new();
-		public static int scene = -1;
+		internal static int scene = -1;
 		public static bool quit;
 		internal static int nextScene = -1, buildingPrefab;
 		internal static bool quitting;
