@@ -126,8 +126,12 @@ public class Game : MonoBehaviour {
                 // the 11 bone markers are shown for 1 s.
                 if (velocity >= 15f)
                 {
-                    Time.timeScale = 0.5f;
-                    StartCoroutine("stay");
+                    // A severing hit above has already started the longer 0.1 slow motion.
+                    if (Time.timeScale > 0.1f)
+                    {
+                        Time.timeScale = 0.5f;
+                        StartCoroutine("stay");
+                    }
 
                     if (!camsizedf) { 
                         Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, 4f, 3f * Time.deltaTime);
@@ -205,8 +209,11 @@ public class Game : MonoBehaviour {
                 // a red skull parented to the head.
                 if (velocity >= 15f)
                 {
-                    Time.timeScale = 0.5f;
-                    StartCoroutine("stay");
+                    if (Time.timeScale > 0.1f)
+                    {
+                        Time.timeScale = 0.5f;
+                        StartCoroutine("stay");
+                    }
 
                     if (!camsizedf)
                     {

@@ -391,12 +391,14 @@ public class Interface : MonoBehaviour
     /// </summary>
     public void motorSpeed()
     {
+        jm = fmg.motor;
         jm.motorSpeed = sliderPower.value;
         fmg.motor = jm;
     }
 
     public void motorPower()
     {
+        jm = fmg.motor;
         jm.maxMotorTorque = sliderMaxPower.value;
         fmg.motor = jm;
     }

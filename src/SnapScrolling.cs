@@ -183,10 +183,12 @@ public class SnapScrolling : MonoBehaviour
 
 	public void lvlChange()
 	{
+		// The centred panel decides the level, not which button was clicked, so a locked one
+		// (its Button disabled) stays shut. Panel 0 loads build scene 1.
+		if (!instPans[selectedPanId].GetComponent<Button> ().enabled)
+			return;
 		Save.inGame = true;
 		AudioController.showPanel ();
-		// The centred panel decides the level, not which button was clicked. Panel 0 loads build
-		// scene 1.
 		SceneManager.LoadScene ((selectedPanId + 1));
 	}
 

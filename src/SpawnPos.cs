@@ -196,7 +196,7 @@ public class SpawnPos : MonoBehaviour {
 				Destroy(goP);
 				instantiated=false;
 				hf = Resources.Load("RakPos") as GameObject;
-				Instantiate(hf, new Vector2(-3.6f, 11.49f), Quaternion.identity);
+				Instantiate(hf, new Vector2(-4, 12.73f), Quaternion.identity);
 				instantiated = true;
 			}
 		}

@@ -100,8 +100,9 @@ public class JobTests
 		Assert.Equal(1, Get<SnapScrolling>("content").selectedPanId);
 		Assert.Equal(-250, Get<SnapScrolling>("content").transform.localPosition.x, 0);
 		Assert.Contains("sprite lvl2 \"lvl 2\" scale 1.3\n", screen);
-		screen = Do("tap lvl 1");
-		Assert.StartsWith("> tap lvl 1\n[lvl2]", screen);
+		Assert.StartsWith("> tap lvl 3\n[selectLvl]", Do("drag scroll -500 0", "wait 1", "tap lvl 3"));
+		screen = Do("drag scroll 250 0", "wait 1", "tap lvl 2");
+		Assert.StartsWith("> tap lvl 2\n[lvl3]", screen);
 		Assert.DoesNotContain("menuSnd", screen);
 	}
 
@@ -186,7 +187,8 @@ public class JobTests
 		Start("");
 		Enter(1);
 		var head = GameObject.Find("headpart");
-		Do("hit headpart thorns 40", "wait 0.1");
+		Assert.Contains("timeScale 0.1\n", Do("hit headpart thorns 40"));
+		Do("wait 0.1");
 		Assert.Equal(40 * 75 + 40 * 25, ScoreStatic.score.scoreInt);
 		Assert.False(head.GetComponent<HingeJoint2D>().enabled);
 		Assert.True(head.transform.GetChild(2).gameObject.activeInHierarchy);
@@ -195,7 +197,7 @@ public class JobTests
 		var leg = GameObject.Find("leg");
 		Do("hit leg earth 34");
 		Assert.True(leg.GetComponent<HingeJoint2D>().enabled);
-		Do("wait 2", "hit leg earth 35");
+		Assert.Contains("timeScale 0.1\n", Do("wait 2", "hit leg earth 35"));
 		Assert.False(leg.GetComponent<HingeJoint2D>().enabled);
 	}
 
@@ -267,8 +269,11 @@ public class JobTests
 	{
 		Start("");
 		Enter(1);
-		Do("slide motorSpeed 300", "slide motorPower 1000", "slide meat 20");
+		Do("slide motorSpeed 300");
 		var motor = Get<HingeJoint2D>("generator").motor;
+		Assert.Equal((300f, 10000f), (motor.motorSpeed, motor.maxMotorTorque));
+		Do("slide motorPower 1000", "slide meat 20");
+		motor = Get<HingeJoint2D>("generator").motor;
 		Assert.Equal((300f, 1000f), (motor.motorSpeed, motor.maxMotorTorque));
 		Assert.All(GameObject.FindGameObjectWithTag("Player").GetComponentsInChildren<Game>(), g => Assert.Equal(20, g.meatInt));
 		var cam = Get<SmoothCamera>("Main Camera");

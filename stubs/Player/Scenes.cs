@@ -187,6 +187,7 @@ public static partial class Player
 		if (level == 1)
 		{
 			ui.fmg = Go("generator", null, typeof(HingeJoint2D)).GetComponent<HingeJoint2D>();
+			ui.fmg.motor = new JointMotor2D { motorSpeed = 100, maxMotorTorque = 10000 };
 			ui.sliderPower = Bar("motorSpeed", canvas, ui.motorSpeed);
 			ui.sliderMaxPower = Bar("motorPower", canvas, ui.motorPower);
 			ui.sliderMeat = Bar("meat", canvas, ui.MeatChanger);
