@@ -28,8 +28,7 @@ public static partial class Player
 		PlayerPrefs.path = prefsPath;
 		Register();
 		SceneManager.LoadScene(0);
-		Engine.EndFrame();
-		Engine.Frame();
+		Next();
 	}
 
 	/// <summary>Runs one typed command and returns what the screen shows after it.</summary>
