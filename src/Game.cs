@@ -70,7 +70,7 @@ public class Game : MonoBehaviour {
 
         // Parts are children of one ragdoll root. The loop below expects at least 11 children,
         // each with a child at index 0.
-        GameObject el = rb.gameObject.transform.parent.gameObject;
+        GameObject ragdoll = rb.gameObject.transform.parent.gameObject;
 
         // Velocity is read in Update, so it is the speed before this contact. meatInt is the
         // threshold for severing a joint.
@@ -142,21 +142,21 @@ public class Game : MonoBehaviour {
                         }
                     }
 
-                    GameObject bttn;
+                    GameObject bone;
 
                     if (isHead)
                     {
-                        bttn = rb.gameObject.transform.GetChild(1).gameObject;
-                        bttn.SetActive(true);
-                        StartCoroutine(deleteBone(bttn));
+                        bone = rb.gameObject.transform.GetChild(1).gameObject;
+                        bone.SetActive(true);
+                        StartCoroutine(deleteBone(bone));
                         ScoreStatic.score.scoreInt = ScoreStatic.score.scoreInt + ((int)velocity * 5);
                         ScoreStatic.score.perelom += 1;
                     }
                     else
                     {
-                        bttn = rb.gameObject.transform.GetChild(1).gameObject;
-                        bttn.SetActive(true);
-                        StartCoroutine(deleteBone(bttn));
+                        bone = rb.gameObject.transform.GetChild(1).gameObject;
+                        bone.SetActive(true);
+                        StartCoroutine(deleteBone(bone));
                         ScoreStatic.score.scoreInt = ScoreStatic.score.scoreInt + ((int)velocity * 2);
                         ScoreStatic.score.perelom += 1;
                     }
@@ -164,9 +164,9 @@ public class Game : MonoBehaviour {
                     // Shows the first child of the first 11 children of the ragdoll root together.
                     for (int i = 0; i < 11; i++)
                     {
-                        bttn = el.gameObject.transform.GetChild(i).transform.GetChild(0).gameObject;
-                        bttn.SetActive(true);
-                        StartCoroutine(deleteBone(bttn));
+                        bone = ragdoll.gameObject.transform.GetChild(i).transform.GetChild(0).gameObject;
+                        bone.SetActive(true);
+                        StartCoroutine(deleteBone(bone));
 
                     }
 
