@@ -103,7 +103,6 @@ public class Interface : MonoBehaviour
         if (tap)
         {
             sp.kinematic = false;
-            sp.kinematic = false;
             startEndTimer = true;
             tap = false;
         }
@@ -213,9 +212,8 @@ public class Interface : MonoBehaviour
                 if (end == 0)
                 {
                     onEndGame();
-                    float t = 678;
                     Transform netTrans = GameObject.Find("netBG").transform;
-                    netTrans.localPosition = new Vector3(netTrans.position.x, netTrans.position.y, t);
+                    netTrans.localPosition = new Vector3(netTrans.position.x, netTrans.position.y, 678);
                 }
                 end++;
 
@@ -290,8 +288,7 @@ public class Interface : MonoBehaviour
     {
         GameObject canvas = GameObject.Find("Canvas").gameObject;
         GameObject endPanelPrefab = Resources.Load("EndPanel") as GameObject;
-        GameObject instantPanel = Instantiate(endPanelPrefab, canvas.gameObject.transform.position, Quaternion.identity) as GameObject;
-        endPanel = instantPanel;
+        endPanel = Instantiate(endPanelPrefab, canvas.gameObject.transform.position, Quaternion.identity) as GameObject;
 
         nextLvl = GameObject.Find("nextLvl").gameObject.GetComponent<Button>();
         nextLvl.GetComponent<Button>().onClick.AddListener(nextLvlClick);
@@ -417,9 +414,9 @@ public class Interface : MonoBehaviour
 
     public void MeatChanger()
     {
-        GameObject g = GameObject.FindGameObjectWithTag("Player");
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
 
-        gameScripts = g.GetComponentsInChildren<Game>();
+        gameScripts = player.GetComponentsInChildren<Game>();
 
         for (int i = 0; gameScripts.Length > i; i++)
         {
