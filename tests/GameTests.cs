@@ -6,8 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs, played through the player as a person would, one test a job, then the rules they rest on.</summary>
-public class JobTests
+/// <summary>The game, played through the player as a person would, then the rules it rests on.</summary>
+public class GameTests
 {
 	readonly string prefs = Path.GetTempFileName();
 
